@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public partial class backtomin : MonoBehaviour
+{
+    /// <summary>
+    /// Clicking asks for confirmation before going back to the main menu.
+    /// </summary>
+    private void OnMouseDown()
+    {
+        yesorno.SetActive(true);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public partial class choose : MonoBehaviour
+{
+    private void OnMouseDown()
+    {
+        // The level must be set before remap, because remap may start the AI's move.
+        gamemanger.GetComponent<gamemanger>().AIhard = hard;
+        gamemanger.SetActive(true);
+        // Row 9 is outside the board, so the move mark and the next grid both fall outside it.
+        GameObject.Find("gamemanger").GetComponent<gamemanger>().remap(9, 8, true);
+        t.SetActive(false);
+    }
+}
