@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class Begin : MonoBehaviour
 {
+    public GameObject CA;
+    public GameObject QP;
+
     private void Awake()
     {
         // Shows the first screen for three seconds before switching.

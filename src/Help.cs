@@ -3,6 +3,10 @@ using UnityEngine.SceneManagement;
 
 public partial class Help : MonoBehaviour
 {
+    int order;
+    public GameObject[] helplist;
+    public GameObject o;
+    public GameObject Help2;
     public bool isdown = true;
 
     // Update is called once per frame

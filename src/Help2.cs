@@ -3,6 +3,9 @@ using UnityEngine.SceneManagement;
 
 public partial class Help2 : MonoBehaviour
 {
+    int order;
+    public GameObject[] helplist;
+    public GameObject what;
     public bool isdown = true;
 
     // Update is called once per frame

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class Music : MonoBehaviour
 {
+    public GameObject fa;
     bool isplaying = true;
 
     /// <summary>

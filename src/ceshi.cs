@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class ceshi : MonoBehaviour
 {
+    bool bedown;
+    public bool is1;
+    public GameObject x;
+    public GameObject Help;
+
     private void OnMouseDown()
     {
         bedown = true;

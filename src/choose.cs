@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class choose : MonoBehaviour
 {
+    public GameObject gamemanger;
+    public GameObject t;
+    public int hard;
+
     private void OnMouseDown()
     {
         // The level must be set before remap, because remap may start the AI's move.

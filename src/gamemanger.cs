@@ -3,6 +3,14 @@ using UnityEngine.SceneManagement;
 
 public partial class gamemanger : MonoBehaviour
 {
+    public bool withAI, turnAI;
+    public int AIhard;
+    int next;
+    bool allin;
+    GameObject ti;
+    public GameObject tishi, xwin, owin, ping;
+    public GameObject[] list, hong, lan;
+
     /// <summary>
     /// The board holds 1 for X and 2 for O, 0 for empty; rows 0 to 8 are used and row 9 is never
     /// written here.

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class play : MonoBehaviour
 {
+    public int i, j;
+    public bool isx, isdown, canbedown;
+    public GameObject x, o, bian;
+
     private void OnMouseDown()
     {
         isdown = true;

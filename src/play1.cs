@@ -3,6 +3,11 @@ using UnityEngine.SceneManagement;
 
 public partial class play1 : MonoBehaviour
 {
+    bool bedown;
+    public bool is1;
+    public GameObject x;
+    public GameObject Help;
+
     private void OnMouseDown()
     {
         bedown = true;

@@ -3,6 +3,9 @@ using UnityEngine.SceneManagement;
 
 public partial class ysorno : MonoBehaviour
 {
+    public bool isyes;
+    public GameObject tuichu;
+
     private void OnMouseDown()
     {
         
