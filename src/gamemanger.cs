@@ -125,7 +125,7 @@ public partial class gamemanger : MonoBehaviour
         }
 
         refinal();
-        // A decided target grid opens every cell for the next move.
+        // A decided target grid opens every empty cell for the next move.
         if (smallmap[next / 3, next % 3, 9] != 0)
         {
             allin = true;
@@ -298,7 +298,7 @@ public partial class gamemanger : MonoBehaviour
         {
             for (int i = 0; i < 81; i++)
             {
-                list[i].GetComponent<play>().canbedown = true;
+                list[i].GetComponent<play>().canbedown = map[i / 9, i % 9] == 0;
                 if (!withAI)
                 {
                     list[i].GetComponent<play>().isx = !list[i].GetComponent<play>().isx;

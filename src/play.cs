@@ -8,7 +8,7 @@ public partial class play : MonoBehaviour
 
     private void OnMouseDown()
     {
-        isdown = true;
+        isdown = canbedown;
     }
 
     private void OnMouseEnter()
