@@ -65,10 +65,10 @@ public partial class gamemanger : MonoBehaviour
             if (withAI && turnAI)
             {
                 // When the target grid is already decided, the AI picks the grid with the highest
-                // bestAIg score other than next; v stays 0 if no score beats 0.
+                // bestAIg score other than next; a full grid scores -888888 and is never picked.
                 if (allin)
                 {
-                    int u = 0;
+                    int u = -888888;
                     int v = 0;
                     for (int kk = 0; kk < 9; kk++)
                     {
@@ -341,7 +341,7 @@ public partial class gamemanger : MonoBehaviour
 
     int BeterAI()
     {
-        int max = -8888;
+        int max = -888888;
         int mark = 1;
         int max1 = 1;
         for (int i = 0; i < 3; i++)
