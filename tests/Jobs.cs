@@ -78,8 +78,9 @@ public class Jobs
         Assert.True(Shown(shown));
     }
 
-    static IEnumerable<(int i, int j)> OpenCells() =>
-        Enumerable.Range(0, 81).Select(k => (k / 9, k % 9)).Where(c => Cell(c.Item1, c.Item2).canbedown);
+    static IEnumerable<(int i, int j)> AllCells() => Enumerable.Range(0, 81).Select(k => (k / 9, k % 9));
+
+    static IEnumerable<(int i, int j)> OpenCells() => AllCells().Where(c => Cell(c.i, c.j).canbedown);
 
     [Theory]
     [InlineData(1, "18 12 04 52 45 08 85 61 82 28 20 40 83 60 10 44 30 33")]
@@ -148,7 +149,7 @@ public class Jobs
         Assert.Equal(81, OpenCells().Count());
         // Cell 4 7 is cell 1*3+1 of its small grid, so O is sent to grid 4.
         Assert.Equal(new[] { "placed x at (7, -4)", "placed tishi at (-0.24, -0.03)" }, Type("click cell 4 7"));
-        Assert.Equal(Enumerable.Range(0, 81).Select(k => (k / 9, k % 9)).Where(c => Grid(c.Item1, c.Item2) == 4), OpenCells());
+        Assert.Equal(AllCells().Where(c => Grid(c.i, c.j) == 4), OpenCells());
         Assert.Equal(new[] { "placed o at (3, -3)", "removed tishi", "placed tishi at (-3.54, 3.08)" }, Type("click cell 3 3"));
         Assert.Equal("placed x at (0, 0)", Type("click cell 0 0")[0]);
     }
@@ -253,7 +254,7 @@ public class Jobs
         var cells = XWinsGrid0 + " 33";
         Type(Clicks(cells));
         var taken = cells.Split(' ').Select(c => (c[0] - '0', c[1] - '0'));
-        Assert.Equal(Enumerable.Range(0, 81).Select(k => (k / 9, k % 9)).Except(taken), OpenCells());
+        Assert.Equal(AllCells().Except(taken), OpenCells());
         Assert.Empty(Type("click cell 0 1"));
     }
 }
