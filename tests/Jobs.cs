@@ -41,6 +41,9 @@ public class Jobs
 
     static int Grid(int i, int j) => i / 3 * 3 + j / 3;
 
+    /// <summary>The small grid a move at cell (i, j) sends the other player to.</summary>
+    static int Target(int i, int j) => i % 3 * 3 + j % 3;
+
     /// <summary>The cells that "placed x/o at (j, -i)" lines name.</summary>
     static (int i, int j)[] Placed(IEnumerable<string> log, string piece) => log
         .Where(l => l.StartsWith($"placed {piece} at ("))
@@ -103,7 +106,7 @@ public class Jobs
         {
             int i = c[0] - '0', j = c[1] - '0';
             Assert.True(Cell(i, j).canbedown);
-            int target = i % 3 * 3 + j % 3;
+            int target = Target(i, j);
             bool decided = Shown($"lan {target}") || Shown($"hong {target}");
             var log = Type($"click cell {i} {j}");
             Assert.Equal((i, j), Assert.Single(Placed(log, "o")));
@@ -123,7 +126,7 @@ public class Jobs
         Menu();
         var x = Assert.Single(Placed(Type("click playAI", "click first false", "click choose 2"), "x"));
         Assert.Equal(2, Grid(x.i, x.j));
-        Assert.All(OpenCells(), c => Assert.Equal(x.i % 3 * 3 + x.j % 3, Grid(c.i, c.j)));
+        Assert.All(OpenCells(), c => Assert.Equal(Target(x.i, x.j), Grid(c.i, c.j)));
     }
 
     [Fact]
