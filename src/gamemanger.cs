@@ -17,8 +17,8 @@ public partial class gamemanger : MonoBehaviour
     /// </summary>
     int[,] map = new int[10, 9];
     /// <summary>
-    /// Layer k (0 to 8) copies small grid k; layer 9 holds each small grid's result, so products 1
-    /// and 512 mark X and O lines.
+    /// Layer k (0 to 8) copies small grid k; layer 9 holds each small grid's result (1 for X, 8 for
+    /// O, 3 for a tie), so products 1 and 512 mark X and O lines.
     /// </summary>
     int[,,] smallmap = new int[3, 3, 10];
     int[,] maps = new int[3, 3];
@@ -65,10 +65,11 @@ public partial class gamemanger : MonoBehaviour
             if (withAI && turnAI)
             {
                 // When the target grid is already decided, the AI picks the grid with the highest
-                // bestAIg score other than next; a full grid scores -888888 and is never picked.
+                // bestAIg score other than next; a full grid scores below any grid with an empty
+                // cell.
                 if (allin)
                 {
-                    int u = -888888;
+                    int u = int.MinValue;
                     int v = 0;
                     for (int kk = 0; kk < 9; kk++)
                     {
@@ -125,7 +126,7 @@ public partial class gamemanger : MonoBehaviour
         }
 
         refinal();
-        // A decided target grid opens every empty cell for the next move.
+        // A decided or tied target grid opens every empty cell for the next move.
         if (smallmap[next / 3, next % 3, 9] != 0)
         {
             allin = true;
@@ -219,6 +220,12 @@ public partial class gamemanger : MonoBehaviour
                 if (smallmap[i, j, 9] == 0)
                 {
                     smallmap[i, j, 9] = end(k);
+                }
+                // A full small grid with no line is a tie, 3: it frees the player sent there and
+                // counts for the draw, and no line holding a 3 has the product 1 or 512.
+                if (smallmap[i, j, 9] == 0 && smallmap[0, 0, k] * smallmap[0, 1, k] * smallmap[0, 2, k] * smallmap[1, 0, k] * smallmap[1, 1, k] * smallmap[1, 2, k] * smallmap[2, 0, k] * smallmap[2, 1, k] * smallmap[2, 2, k] != 0)
+                {
+                    smallmap[i, j, 9] = 3;
                 }
                 k++;
             }
@@ -388,7 +395,9 @@ public partial class gamemanger : MonoBehaviour
 
     int bestAI()
     {
-        int max = -888888;
+        // The lookahead can score every empty cell below -888888, so max starts below any score;
+        // an occupied cell still scores lower than every empty one, here and in morethanbest.
+        int max = int.MinValue;
         int mark = 1;
         int max1 = 1;
         for (int i = 0; i < 3; i++)
@@ -410,7 +419,7 @@ public partial class gamemanger : MonoBehaviour
     }
     int bestAIg(int n, int per)
     {
-        int max = -888888;
+        int max = int.MinValue;
         int mark = 1;
         int max1 = 1;
         int per2 = 1;
@@ -419,13 +428,11 @@ public partial class gamemanger : MonoBehaviour
         {
             for (int j = 0; j < 3; j++)
             {
-                // The comparison weights own gain by 4 while the stored max uses 2, so s and max
-                // are on different scales.
                 int s = (4 * pingfen(per, mark, n) - BeterAIg(mark - 1, per2));
                 if (s > max)
                 {
 
-                    max = 2 * pingfen(per, mark, n) - BeterAIg(mark - 1, per2);
+                    max = s;
                     max1 = mark;
                 }
                 mark++;
@@ -436,7 +443,7 @@ public partial class gamemanger : MonoBehaviour
 
     int morethanbest()
     {
-        int max = -888888;
+        int max = int.MinValue;
         int mark = 1;
         int max1 = 1;
         for (int i = 0; i < 3; i++)
@@ -447,7 +454,7 @@ public partial class gamemanger : MonoBehaviour
                 if (s > max)
                 {
 
-                    max = 2 * pingfen(1, mark, next) - bestAIg(mark - 1, 2);
+                    max = s;
                     max1 = mark;
                 }
                 mark++;
@@ -457,8 +464,8 @@ public partial class gamemanger : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts lines with exactly two marks of per and one empty cell; the product 0 requires that
-    /// empty cell.
+    /// Counts lines with exactly two marks of per and one empty cell: of cells 0, 1 and 2 only those
+    /// have squares that add up to per*per*2, and the product 0 requires that empty cell.
     /// </summary>
     int XXk(int per)
     {
@@ -467,28 +474,28 @@ public partial class gamemanger : MonoBehaviour
         int sum2 = 0;
         for (int k = 0; k < 3; k++)
         {
-            sum = maps[0, k] + maps[1, k] + maps[2, k];
+            sum = maps[0, k] * maps[0, k] + maps[1, k] * maps[1, k] + maps[2, k] * maps[2, k];
             sum2 = maps[0, k] * maps[1, k] * maps[2, k];
-            if (sum == per * 2 && sum2 == 0)
+            if (sum == per * per * 2 && sum2 == 0)
             {
                 tot++;
             }
-            sum = maps[k, 0] + maps[k, 1] + maps[k, 2];
+            sum = maps[k, 0] * maps[k, 0] + maps[k, 1] * maps[k, 1] + maps[k, 2] * maps[k, 2];
             sum2 = maps[k, 0] * maps[k, 1] * maps[k, 2];
-            if (sum == per * 2 && sum2 == 0)
+            if (sum == per * per * 2 && sum2 == 0)
             {
                 tot++;
             }
         }
-        sum = maps[0, 0] + maps[1, 1] + maps[2, 2];
+        sum = maps[0, 0] * maps[0, 0] + maps[1, 1] * maps[1, 1] + maps[2, 2] * maps[2, 2];
         sum2 = maps[0, 0] * maps[1, 1] * maps[2, 2];
-        if (sum == per * 2 && sum2 == 0)
+        if (sum == per * per * 2 && sum2 == 0)
         {
             tot++;
         }
-        sum = maps[0, 2] + maps[1, 1] + maps[2, 0];
+        sum = maps[0, 2] * maps[0, 2] + maps[1, 1] * maps[1, 1] + maps[2, 0] * maps[2, 0];
         sum2 = maps[0, 2] * maps[1, 1] * maps[2, 0];
-        if (sum == per * 2 && sum2 == 0)
+        if (sum == per * per * 2 && sum2 == 0)
         {
             tot++;
         }

@@ -13,7 +13,10 @@ public class Jobs
     const string XWinsGrid0 = "22 66 00 01 04 03 11";
     const string XWins = "00 20 70 30 02 18 47 33 01 05 06 31 04 25 77 34 14 35 07 03 08 64 24";
     const string OWins = "32 07 03 01 04 05 28 78 38 06 21 84 65 08 37 25 67 15 36 02 31 00";
-    const string Draw = "00 11 43 50 82 76 51 74 34 14 54 84 63 21 73 42 48 56 80 71 35 08 07 03 01 13 32 17 55 86 81 64 15 47 53 05 27 44 41 36 10 40 52 78 46 30 02 18 58 77 26 72 38 28 65 04";
+    // Grid 8 fills with no line: move 33 sends X there, and it counts for the draw.
+    const string Draw = "88 87 85 66 20 82 86 81 63 22 67 25 77 55 76 40 52 78 58 68 16 42 47 35 07 15 56 80 24 83 64 05 28 41 44 53 00 12 38 06 10 71 34 32 18 04 74 45 08";
+    // Grid 2 fills with no line, and X's last move sends O there.
+    const string FullGrid2 = "06 02 27 65 17 35 08 16 32 28 68 18 38 26 62 07 05";
 
     /// <summary>Types the lines and returns what they printed.</summary>
     static List<string> Type(params string[] lines)
@@ -86,9 +89,9 @@ public class Jobs
     static IEnumerable<(int i, int j)> OpenCells() => AllCells().Where(c => Cell(c.i, c.j).canbedown);
 
     [Theory]
-    [InlineData(1, "18 12 04 52 45 08 85 61 82 28 20 40 83 60 10 44 30 33")]
-    [InlineData(2, "26 21 23 42 34 48")]
-    [InlineData(3, "08 30 11 23 53 76")]
+    [InlineData(1, "27 02 24 31 34 46 72 64 30 67 60 11 26 45 66 80")]
+    [InlineData(2, "06 02 24 32 53 36 60 30 64 87 43 65 56 78 03 81 86 44 23 62 58 04 33 05 57 88 26")]
+    [InlineData(3, "17 01 23 32 46 35")]
     public void AIAnswersEachMoveOnAnEmptyCellOfItsGrid(int hard, string cells)
     {
         Menu();
@@ -134,13 +137,13 @@ public class Jobs
     {
         Menu();
         Type("click playAI", "click first true", "click choose 3");
-        var cells = Clicks("17 01 14 66 31 85 47 60 70 52 26 65 22 86 23 46 21 12 00 08");
+        var cells = Clicks("27 01 13 30 55 36 80 85 87 14 00 16 54 06 57 07");
         var log = Type(cells);
         var taken = Placed(log, "x").Concat(Placed(log, "o")).ToHashSet();
-        Assert.True(Shown("lan 4") || Shown("hong 4"));
-        // Cell 1 1 sends the AI to grid 4, which is decided.
-        var x = Assert.Single(Placed(Type("click cell 1 1"), "x"));
-        Assert.NotEqual(4, Grid(x.i, x.j));
+        Assert.True(Shown("lan 0"));
+        // Cell 6 0 sends the AI to grid 0, which is decided.
+        var x = Assert.Single(Placed(Type("click cell 6 0"), "x"));
+        Assert.NotEqual(0, Grid(x.i, x.j));
         Assert.DoesNotContain(x, taken);
     }
 
@@ -248,16 +251,18 @@ public class Jobs
         Assert.True(Cell(4, 4).canbedown);
     }
 
-    [Fact]
-    public void ADecidedTargetGridOpensOnlyEmptyCells()
+    [Theory]
+    // O at 3 3 sends X back to grid 0, which X has won.
+    [InlineData(XWinsGrid0 + " 33")]
+    [InlineData(FullGrid2)]
+    public void ADecidedTargetGridOpensOnlyEmptyCells(string cells)
     {
         Menu();
         Type("click oneplay");
-        // O at 3 3 sends X back to grid 0, which X has won.
-        var cells = XWinsGrid0 + " 33";
         Type(Clicks(cells));
         var taken = cells.Split(' ').Select(c => (c[0] - '0', c[1] - '0'));
         Assert.Equal(AllCells().Except(taken), OpenCells());
-        Assert.Empty(Type("click cell 0 1"));
+        // A click on a taken cell places nothing.
+        Assert.Empty(Type($"click cell {cells[0]} {cells[1]}"));
     }
 }
