@@ -372,7 +372,6 @@ public partial class gamemanger : MonoBehaviour
     {
         int max = -8888;
         int mark = 1;
-        int max1 = 1;
         int per = 1;
         if (player == 1) { per = 2; }
         for (int i = 0; i < 3; i++)
@@ -385,7 +384,6 @@ public partial class gamemanger : MonoBehaviour
                 if (s > max)
                 {
                     max = s;
-                    max1 = mark;
                 }
                 mark++;
             }
@@ -421,7 +419,6 @@ public partial class gamemanger : MonoBehaviour
     {
         int max = int.MinValue;
         int mark = 1;
-        int max1 = 1;
         int per2 = 1;
         if (per == 1) { per2 = 2; }
         for (int i = 0; i < 3; i++)
@@ -433,7 +430,6 @@ public partial class gamemanger : MonoBehaviour
                 {
 
                     max = s;
-                    max1 = mark;
                 }
                 mark++;
             }
@@ -622,16 +618,13 @@ public partial class gamemanger : MonoBehaviour
     int Aig(int per, int n)
     {
         int maxs = -99999999;
-        int j = 0;
         for (int i = 1; i < 10; i++)
         {
             if (pingfen(per, i, n) > maxs)
             {
-                j = i;
                 maxs = pingfen(per, i, n);
             }
-        }//j:1~9
-        j--;
+        }
         return maxs;
     }
 
