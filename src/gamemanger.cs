@@ -554,7 +554,7 @@ public partial class gamemanger : MonoBehaviour
             return -9999999;
         }
         // A move that sends the opponent to a decided grid frees them, so it is penalised.
-        if (smallmap[(c - 1) / 3, (c - 1) % 3, 9] != 0)
+        if (smallmap[x, y, 9] != 0)
         {
             score -= 77777;
         }
