@@ -11,7 +11,8 @@ public partial class choose : MonoBehaviour
         // The level must be set before remap, because remap may start the AI's move.
         gamemanger.GetComponent<gamemanger>().AIhard = hard;
         gamemanger.SetActive(true);
-        // Row 9 is outside the board, so the move mark and the next grid both fall outside it.
+        // Row 9 is outside the board, so no small grid takes this mark; cell (9, 8) sends the first
+        // move to small grid 2.
         GameObject.Find("gamemanger").GetComponent<gamemanger>().remap(9, 8, true);
         t.SetActive(false);
     }

@@ -12,8 +12,8 @@ public partial class gamemanger : MonoBehaviour
     public GameObject[] list, hong, lan;
 
     /// <summary>
-    /// The board holds 1 for X and 2 for O, 0 for empty; rows 0 to 8 are used and row 9 is never
-    /// written here.
+    /// The board holds 1 for X and 2 for O, 0 for empty; rows 0 to 8 are the board, and row 9 takes
+    /// only the start's remap(9, 8), which lies outside every small grid.
     /// </summary>
     int[,] map = new int[10, 9];
     /// <summary>
@@ -43,8 +43,8 @@ public partial class gamemanger : MonoBehaviour
         next = i % 3 * 3 + j % 3;
         resmap();
 
-        // Cubing the cell values makes a line's product 1 only for three Xs and 8 only for three
-        // Os.
+        // Layer 9 holds 1 for an X grid and 8 for an O grid, so a line's product is 1 only for
+        // three X grids and 512 only for three O grids.
         if (fianlend(9) == 1)
         {
             Instantiate(xwin, new Vector3(0, 0, 0), Quaternion.identity);          
